@@ -143,6 +143,9 @@ public sealed partial class MainForm : WinForms.Form
         // 启动至托盘
         if (_config.StartMinimized)
         {
+            // Mono hangs when a minimized window recreates its handle inside Load, so the window
+            // goes to the tray right after Load returns.
+            await Task.Yield();
             WindowState = WinForms.FormWindowState.Minimized;
             // Minimizing also raises Resize, which calls NotifyAndHide again; the _notifyOnce flag
             // keeps this repeat harmless.
