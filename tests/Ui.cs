@@ -83,7 +83,10 @@ public static class Ui
             var dialog = WinForms.Application.OpenForms.Cast<WinForms.Form>().FirstOrDefault(f => f.Text == title);
             if (dialog == null) return;
             timer.Stop();
-            seen.Add(string.Join(" ", dialog.Controls.Cast<WinForms.Control>().Select(c => c.Text)));
+            // 消息框的正文不在控件中, 从窗口类型的字符串字段读取
+            var fields = dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog));
+            seen.Add(string.Join(" ", dialog.Controls.Cast<WinForms.Control>().Select(c => c.Text).Concat(fields)));
             action(dialog);
         };
         timer.Start();
