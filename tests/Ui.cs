@@ -36,6 +36,8 @@ public static class Ui
         return form;
     }
 
+    private static readonly List<WinForms.Timer> Timers = [];
+
     public static T Get<T>() where T : notnull => Program.ServiceProvider.GetRequiredService<T>();
 
     /// <summary>
@@ -43,6 +45,8 @@ public static class Ui
     /// </summary>
     public static void Close(WinForms.Form form)
     {
+        // 未等到对话框的计时器随测试结束, 不影响下一个测试
+        Timers.ForEach(t => t.Stop());
         form.Close();
         Pump(500);
     }
@@ -78,6 +82,7 @@ public static class Ui
     {
         List<string> seen = [];
         var timer = new WinForms.Timer { Interval = 50 };
+        Timers.Add(timer);
         timer.Tick += (_, _) =>
         {
             var dialog = WinForms.Application.OpenForms.Cast<WinForms.Form>().FirstOrDefault(f => f.Text == title);
