@@ -2,7 +2,6 @@ using EFUnlock.Model;
 using EFUnlock.Service;
 using Microsoft.Extensions.DependencyInjection;
 using Vanara.PInvoke;
-using IO = System.IO;
 using WinForms = System.Windows.Forms;
 using static Vanara.PInvoke.Kernel32;
 
@@ -42,8 +41,7 @@ public sealed partial class AutoLoadDialog : WinForms.Form
     private async void AutoLoadDialog_Shown(object? sender, EventArgs e)
     {
         // 路径无效时先设置路径, 取消则关闭
-        if (!IO.File.Exists(_config.GamePath) ||
-            !IO.File.Exists(IO.Path.Combine(IO.Path.GetDirectoryName(_config.GamePath) ?? string.Empty, "UnityPlayer.dll")))
+        if (!SetupForm.IsValidPath(_config.GamePath))
         {
             if (Program.ServiceProvider.GetRequiredService<SetupForm>().ShowDialog(this) != WinForms.DialogResult.OK)
             {

@@ -22,6 +22,12 @@ public sealed partial class SetupForm : WinForms.Form
     }
 
     /// <summary>
+    ///     游戏路径是否有效: 与主窗口相同的校验, 文件存在且同目录下有 UnityPlayer.dll
+    /// </summary>
+    public static bool IsValidPath(string path) =>
+        IO.File.Exists(path) && IO.File.Exists(IO.Path.Combine(IO.Path.GetDirectoryName(path) ?? string.Empty, "UnityPlayer.dll"));
+
+    /// <summary>
     ///     浏览按钮点击事件
     /// </summary>
     private void btnBrowse_Click(object sender, EventArgs e)
@@ -45,9 +51,7 @@ public sealed partial class SetupForm : WinForms.Form
             return;
         }
 
-        // 与主窗口相同的校验: 文件存在且同目录下有 UnityPlayer.dll
-        if (!IO.File.Exists(path) ||
-            !IO.File.Exists(IO.Path.Combine(IO.Path.GetDirectoryName(path) ?? string.Empty, "UnityPlayer.dll")))
+        if (!IsValidPath(path))
         {
             WinForms.MessageBox.Show(this, @"游戏路径无效: 未找到游戏程序或 UnityPlayer.dll", @"错误",
                 WinForms.MessageBoxButtons.OK, WinForms.MessageBoxIcon.Error);

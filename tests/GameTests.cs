@@ -100,7 +100,13 @@ public class GameTests : IDisposable
     [Fact]
     public void AutoLoadWaitsForGameOrCancel()
     {
-        var form = Ui.Start(c => c.GamePath = Ui.GamePath);
+        var form = Ui.Start();
+        // 没有有效路径时先设置路径, 取消则不再等待
+        var setup = Ui.OnDialog("设置游戏路径", dialog => Ui.Find<WinForms.Button>(dialog, "btnCancel").PerformClick());
+        Ui.Find<WinForms.Button>(form, "btnAutoLoad").PerformClick();
+        Assert.Single(setup);
+
+        Ui.Get<Config>().GamePath = Ui.GamePath;
         Ui.OnDialog("自动加载", dialog => Ui.Find<WinForms.Button>(dialog, "btnCancel").PerformClick());
         Ui.Find<WinForms.Button>(form, "btnAutoLoad").PerformClick();
         Assert.Equal(0u, Ui.Get<RuntimeData>().GamePid);
