@@ -164,7 +164,11 @@ public sealed partial class MainForm : WinForms.Form
     private async void MainForm_FormClosing(object? sender, WinForms.FormClosingEventArgs e)
     {
         // Order matters: save first, then cancel so that both loops leave their Task.Delay. The
-        // CTS is disposed only after the loops finish, because they still read its token.
+        // CTS is disposed only after the loops finish, because they still read its token. The
+        // first close is held back until all of this is done; the Close queued at the end runs
+        // without this handler, after this close has returned.
+        e.Cancel = true;
+        FormClosing -= MainForm_FormClosing;
         await _config.Save();
         await _cts.CancelAsync();
         await _ipcService.OnMainFormClose();
@@ -181,6 +185,7 @@ public sealed partial class MainForm : WinForms.Form
         }
         
         _cts.Dispose();
+        BeginInvoke(Close);
     }
 
     /// <summary>
@@ -585,7 +590,7 @@ public sealed partial class MainForm : WinForms.Form
 
                     // 自动退出
                     if (_config.AutoExit)
-                        WinForms.Application.Exit();
+                        TryInvoke(WinForms.Application.Exit);
                 }
             }
 

@@ -1,4 +1,5 @@
 using EFUnlock.Model;
+using EFUnlock.Service;
 using IO = System.IO;
 using WinForms = System.Windows.Forms;
 
@@ -117,9 +118,13 @@ public class MainFormTests
     {
         var form = Ui.Start();
         Ui.Find<WinForms.NumericUpDown>(form, "numFpsLimit").Value = 90;
+        // 窗口关闭时两个循环与管道监听都已结束
+        var stopped = false;
+        form.FormClosed += (_, _) => stopped = Ui.Field<Task>(form, "_hotkeyTask").IsCanceled &&
+                                               Ui.Field<Task>(form, "_buttonStateTask").IsCanceled &&
+                                               Ui.Field<Task>(Ui.Get<IpcService>(), "_listenTask").IsCompleted;
         Ui.Close(form);
         Assert.Contains("\"TargetFps\":90", IO.File.ReadAllText(Ui.ConfigPath));
-        Assert.True(Ui.Field<Task>(form, "_hotkeyTask").IsCanceled);
-        Assert.True(Ui.Field<Task>(form, "_buttonStateTask").IsCanceled);
+        Assert.True(stopped);
     }
 }

@@ -61,8 +61,11 @@ public class UpdateTests
         });
         Ui.Field<WinForms.ToolStripMenuItem>(form, "menuOtherOption").PerformClick();
         Assert.Contains("\"AutoExit\":true", IO.File.ReadAllText(Ui.ConfigPath));
+        var onUiThread = true;
+        form.FormClosing += (_, _) => onUiThread &= !form.InvokeRequired;
         game.Kill();
         Assert.True(Ui.Until(() => form.IsDisposed));
+        Assert.True(onUiThread);
         Ui.Pump(500);
     }
 
