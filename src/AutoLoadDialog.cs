@@ -1,7 +1,6 @@
 using EFUnlock.Model;
 using EFUnlock.Service;
 using Microsoft.Extensions.DependencyInjection;
-using Vanara.PInvoke;
 using WinForms = System.Windows.Forms;
 using static Vanara.PInvoke.Kernel32;
 
@@ -59,7 +58,7 @@ public sealed partial class AutoLoadDialog : WinForms.Form
                 p.Path.Equals(_config.GamePath, StringComparison.OrdinalIgnoreCase));
             if (pInfo != null && Visible)
             {
-                _runtimeData.GameHandle = OpenProcess((ACCESS_MASK)1024, false, pInfo.Pid);
+                _runtimeData.GameHandle = OpenProcess((uint)ProcessAccess.PROCESS_QUERY_INFORMATION, false, pInfo.Pid);
                 _runtimeData.GamePid = pInfo.Pid;
                 DialogResult = WinForms.DialogResult.OK;
                 return;

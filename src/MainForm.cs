@@ -507,7 +507,7 @@ public sealed partial class MainForm : WinForms.Form
         if (pInfo == null) return;
 
         // UpdateButtonState later polls this handle for the process's exit code.
-        _runtimeData.GameHandle = OpenProcess((ACCESS_MASK)1024, false, pInfo.Pid);
+        _runtimeData.GameHandle = OpenProcess((uint)ProcessAccess.PROCESS_QUERY_INFORMATION, false, pInfo.Pid);
         _runtimeData.GamePid = pInfo.Pid;
     }
 

@@ -1,5 +1,4 @@
 using EFUnlock.Model;
-using Vanara.PInvoke;
 using Diagnostics = System.Diagnostics;
 using IO = System.IO;
 using static Vanara.PInvoke.Kernel32;
@@ -54,6 +53,6 @@ public sealed class GameService
             UseShellExecute = false,
             WorkingDirectory = IO.Path.GetDirectoryName(_config.GamePath) ?? string.Empty
         })!;
-        return OpenProcess((ACCESS_MASK)1024, false, (uint)process.Id);
+        return OpenProcess((uint)ProcessAccess.PROCESS_QUERY_INFORMATION, false, (uint)process.Id);
     }
 }
