@@ -305,8 +305,7 @@ public sealed partial class MainForm : WinForms.Form
         if (sender is WinForms.TrackBar)
         {
             // Converts track units to the delta: 1250 / 100 gives 12.5.
-            var value = trackFov.Value / 100.0f;
-            numFovDelta.Value = (decimal)value;
+            numFovDelta.Value = trackFov.Value / 100m;
             return;
         }
         
@@ -449,8 +448,6 @@ public sealed partial class MainForm : WinForms.Form
     /// <param name="e">事件参数</param>
     private void btnStartGame_Click(object sender, EventArgs e)
     {
-        var pathChanged = false;
-
         // Re-checks for a running game first, so clicking while the game is already open only
         // attaches to it.
         TryOpenGameHandle();
@@ -459,8 +456,7 @@ public sealed partial class MainForm : WinForms.Form
         if (_runtimeData.GamePid == 0)
         {
             // 路径存在性校验
-            if (pathChanged ||
-                string.IsNullOrEmpty(_config.GamePath) ||
+            if (string.IsNullOrEmpty(_config.GamePath) ||
                 !IO.File.Exists(_config.GamePath) ||
                 !IO.File.Exists(IO.Path.Combine(IO.Path.GetDirectoryName(_config.GamePath) ?? string.Empty, "UnityPlayer.dll")))
             {
@@ -485,7 +481,7 @@ public sealed partial class MainForm : WinForms.Form
             {
                 // Any launch failure is reported in a dialog rather than thrown from the click
                 // handler.
-                WinForms.MessageBox.Show(this, @$"加载失败:{'\n'}{exception.Message}", @"错误", 
+                WinForms.MessageBox.Show(this, $"加载失败:\n{exception.Message}", @"错误", 
                     WinForms.MessageBoxButtons.OK, WinForms.MessageBoxIcon.Error);
             }
         }
@@ -571,10 +567,10 @@ public sealed partial class MainForm : WinForms.Form
             if (_runtimeData.GameHandle != null)
             {
                 // 检查游戏是否退出
-                GetExitCodeProcess((HPROCESS)_runtimeData.GameHandle!, out var gExitCode);
+                GetExitCodeProcess(_runtimeData.GameHandle, out var exitCode);
                 // A running process reports STATUS_PENDING as its exit code; any other value means
                 // the game has ended.
-                if (gExitCode != (uint)NTStatus.STATUS_PENDING)
+                if (exitCode != (uint)NTStatus.STATUS_PENDING)
                 {
                     // 重置数据
                     lastGamePid = 0;
@@ -635,8 +631,7 @@ public sealed partial class MainForm : WinForms.Form
                     {
                         // The /select switch opens Explorer with the downloaded file highlighted;
                         // if no path was saved, Explorer is not opened.
-                        var startInfo = $"/select, \"{savePath}\"";
-                        Diagnostics.Process.Start("explorer.exe", startInfo);
+                        Diagnostics.Process.Start("explorer.exe", $"/select, \"{savePath}\"");
                     }
                 });
             }
