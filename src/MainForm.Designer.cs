@@ -407,11 +407,17 @@ partial class MainForm
 
     #endregion
 
+    /// <summary>
+    ///     按游戏是否运行刷新启动按钮
+    /// </summary>
     private void RefreshStartButtons()
     {
         btnAutoLoad.Enabled = btnStartGame.Enabled = _runtimeData.GamePid == 0;
     }
 
+    /// <summary>
+    ///     启用启动按钮
+    /// </summary>
     private void EnableStartButtons()
     {
         btnAutoLoad.Enabled = btnStartGame.Enabled = true;

@@ -561,7 +561,7 @@ public sealed partial class MainForm : WinForms.Form
             if (lastGamePid != _runtimeData.GamePid)
             {
                 lastGamePid = _runtimeData.GamePid;
-                TryInvoke(() => btnAutoLoad.Enabled = btnStartGame.Enabled = _runtimeData.GamePid == 0);
+                TryInvoke(RefreshStartButtons);
             }
 
             if (_runtimeData.GameHandle != null)
@@ -582,7 +582,7 @@ public sealed partial class MainForm : WinForms.Form
                     _ipcService.ResetClientStatus();
 
                     // 工作线程, 刷新控件状态
-                    TryInvoke(() => btnAutoLoad.Enabled = btnStartGame.Enabled = true);
+                    TryInvoke(EnableStartButtons);
 
                     // 自动退出
                     if (_config.AutoExit)
